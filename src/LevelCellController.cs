@@ -1,0 +1,71 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows one level in the level list: title, solved status, a lock or chevron accessory and a small
+/// grid preview. Level, Unlocked and Solved must be set before UpdateValues is called.
+/// </summary>
+public class LevelCellController : MonoBehaviour
+{
+    public Text titleText;
+    public Text statusText;
+    public Image accessoryImage;
+    public ButtonClickDataHandler clickHandler;
+    public GameObject previewGrid;
+
+    private PreviewGridController previewGridController;
+    private CanvasGroup canvasGroup;
+    
+    public Models.Level Level { get; set; }
+    public bool Unlocked { get; set; }
+    public bool Solved { get; set; }
+    
+    void Awake()
+    {
+        clickHandler = gameObject.GetComponent<ButtonClickDataHandler>();
+        previewGridController = previewGrid.gameObject.GetComponent<PreviewGridController>();
+        canvasGroup = gameObject.GetComponent<CanvasGroup>();
+    }
+    
+    public void UpdateValues()
+    {
+        titleText.text = string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Game.Level"), Level.DisplayName);
+
+        // Disabling the click handler as well as the button keeps a locked cell from starting its
+        // level.
+        clickHandler.enabled = Unlocked;
+        
+        string accessoryImageName = "locker@2x";
+        string status = SmartLocalization.LanguageManager.Instance.GetTextValue("LevelCell.Status.NotSolved");
+        // Defaults describe a locked cell: dimmed to 40% opacity, lock icon, not-solved text. Only
+        // an unlocked cell overrides them.
+        float alpha = 0.4f;
+
+        #pragma warning disable
+        var button = GetComponent<Button>();
+        #pragma warning restore
+        button.interactable = false;
+
+        if (Unlocked)
+        {
+            alpha = 1f;
+            button.interactable = true;
+
+            accessoryImageName = "ios-chevron";
+            // A locked cell always shows the not-solved text, even if Solved is true.
+            if (Solved)
+            {
+                status = SmartLocalization.LanguageManager.Instance.GetTextValue("LevelCell.Status.Solved");
+            }
+        }
+
+        canvasGroup.alpha = alpha;
+        statusText.text = status;
+        accessoryImage.sprite = AtlasSprites.Instance.GetSprite(accessoryImageName);
+        
+        // Both dimensions come from Grid.Length, so the preview is always square.
+        previewGridController.GridHeight = Level.Grid.Length; 
+        previewGridController.GridWidth = Level.Grid.Length;
+        previewGridController.UpdateValues();
+    }
+}
