@@ -1,5 +1,6 @@
 using UnityEngine;
 using Prime31;
+using Words.Extensions;
 
 /// <summary>
 /// Responsible for verifying and pushing to google play achievements.
@@ -21,7 +22,7 @@ public class AchievementService {
 
 			PlayGameServices.attemptSilentAuthentication ();
 		
-			PersistenceService.Instance.UpdateUserData (u => u.TriedToLogin = true);
+			PersistenceService.Instance.UpdateUserData ((ref Models.UserData u) => u.TriedToLogin = true);
 		}
 	}
 

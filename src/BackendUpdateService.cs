@@ -29,8 +29,8 @@ public class BackendUpdateService
 
 	private BackendUpdateService()
 	{
-		BACKEND_URL = RuntimeFlags.IsProduction ?
-			"https://wordgame.example/words_api/v2" : "http://staging.wordgame.example/words_api/v2";
+		BACKEND_URL = Environment.GetEnvironmentVariable("BACKEND_URL") ?? (RuntimeFlags.IsProduction ?
+			"https://wordgame.example/words_api/v2" : "http://staging.wordgame.example/words_api/v2");
         Debug.Log("Initialized Backend service with " + BACKEND_URL);
 	}
 

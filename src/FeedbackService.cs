@@ -1,4 +1,5 @@
 using UnityEngine;
+using Words.Extensions;
 
 /// <summary>
 /// Responsible for asking the user for rating and feedback.
@@ -46,7 +47,7 @@ public class FeedbackService {
 		TrackEvent.Rating.ShowedRating ();
 
 		// Marked as asked before the result arrives, so a closed dialog still counts as asked.
-		PersistenceService.Instance.UpdateUserData (u => {
+		PersistenceService.Instance.UpdateUserData ((ref Models.UserData u) => {
 			u.HaveAskedToRatedApp = true;
 			u.ShouldAskAgainForFeedback = false;
 		}); // we don't care about false positives here
@@ -58,7 +59,7 @@ public class FeedbackService {
 			if (result == "0") // 0 cancel, 1 later, 2 rate
 			{
 				TrackEvent.Rating.NotSoGreat ();
-				PersistenceService.Instance.UpdateUserData (u => {
+				PersistenceService.Instance.UpdateUserData ((ref Models.UserData u) => {
 					u.HaveAskedToRatedApp = true;
 					u.ShouldAskAgainForFeedback = false;
 				});
@@ -74,7 +75,7 @@ public class FeedbackService {
 
 			} else if (result == "1") {   // Later Button
 				TrackEvent.Rating.AskLater ();
-				PersistenceService.Instance.UpdateUserData (u => {
+				PersistenceService.Instance.UpdateUserData ((ref Models.UserData u) => {
 					u.HaveAskedToRatedApp = true;
 					// Whatever this check sets, the next line always sets
 					// ShouldAskAgainForFeedback to true.
@@ -87,7 +88,7 @@ public class FeedbackService {
 
 			} else if (result == "2") {
 				TrackEvent.Rating.UserRatedApp ();
-				PersistenceService.Instance.UpdateUserData (u => {
+				PersistenceService.Instance.UpdateUserData ((ref Models.UserData u) => {
 					u.HaveAskedToRatedApp = true;
 					u.UserHasRatedApp = true;
 					u.ShouldAskAgainForFeedback = false;

@@ -29,7 +29,7 @@ public class NavigationService
         }
     }
 
-    public void NavigateTo(GameScene scene, Object sceneData)
+    public void NavigateTo(GameScene scene, Object sceneData = null)
     {
         // Set before loading so the next scene can read it, because Single mode unloads the
         // current scenes.

@@ -2,6 +2,9 @@ using Models;
 using UnityEngine;
 using LitJson;
 
+public delegate void UpdateUserDataDelegate(ref UserData userData);
+public delegate void UpdateCurrentGameDataDelegate(ref CurrentGameData currentGameData);
+
 public class PersistenceService
 {
     private static PersistenceService _instance;

@@ -1,6 +1,5 @@
 using Models;
 using SmartLocalization;
-using UI.Components;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -27,7 +27,7 @@ namespace Models
         /// </summary>
         public HintBundle (string identifier, int amount, string localizedPrice, double price, string currencyCode) :
         this(identifier, amount, localizedPrice, price, HintPurchaseType.Payment, currencyCode) {}
-        public HintBundle (string identifier, int amount, string localizedPrice, double price, HintPurchaseType purchaseType, string currencyCode)
+        public HintBundle (string identifier, int amount, string localizedPrice, double price, HintPurchaseType purchaseType, string currencyCode = null)
         {
             HintAmount = amount;
             LocalizedPrice = localizedPrice;

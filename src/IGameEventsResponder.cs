@@ -1,0 +1,8 @@
+/// <summary>
+/// The scene controller that MatchWord and FailWord report to.
+/// </summary>
+public interface IGameEventsResponder
+{
+	void OnFailedMatch(string word);
+	void OnAllWordsMatched();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One page of the tutorial popup.
+/// </summary>
+public class TutorialPageController : MonoBehaviour
+{
+    public Button NextButton;
+}
