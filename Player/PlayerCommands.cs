@@ -12,11 +12,11 @@ namespace Player
 {
     /// <summary>
     /// The Player's typed commands, one a line. Every command but screen and quit runs the frames
-    /// of a short settle time after it.
+    /// of half a second of game time after it, so slides and fades of the UI have ended.
     /// </summary>
     public class PlayerCommands
     {
-        const int SettleFrames = 2;
+        const int SettleFrames = 15;
 
         public bool Quit { get; private set; }
 
@@ -53,10 +53,20 @@ namespace Player
             return "";
         }
 
-        /// <summary>Active objects in hierarchy order, as the screen lists them.</summary>
+        /// <summary>Active objects on the screen, in hierarchy order, as the screen lists them.</summary>
         static List<GameObject> ActiveObjects() =>
             Engine.SceneObjects().Where(g => g.transform.parent == null && g.activeInHierarchy)
-                .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).ToList();
+                .SelectMany(g => g.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(OnScreen).ToList();
+
+        /// <summary>UI slid out of the 1080x1920 screen (panels parked aside, dialogs put away) or faded out is not seen.</summary>
+        static bool OnScreen(GameObject g)
+        {
+            if (!(g.transform is RectTransform) || g.GetComponentInParent<Canvas>() == null) return true;
+            for (var t = g.transform; t != null; t = t.parent)
+                if (t.GetComponent<CanvasGroup>() is CanvasGroup group && group.alpha <= 0.01f) return false;
+            var p = g.transform.position;
+            return p.x >= -1 && p.x <= 1081 && p.y >= -1 && p.y <= 1921;
+        }
 
         static bool CanvasTakesTouches(Component c)
         {

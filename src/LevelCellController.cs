@@ -63,9 +63,9 @@ public class LevelCellController : MonoBehaviour
         statusText.text = status;
         accessoryImage.sprite = AtlasSprites.Instance.GetSprite(accessoryImageName);
         
-        // Both dimensions come from Grid.Length, so the preview is always square.
+        // The height is the number of rows and the width the length of a row.
         previewGridController.GridHeight = Level.Grid.Length; 
-        previewGridController.GridWidth = Level.Grid.Length;
+        previewGridController.GridWidth = Level.Grid[0].Length;
         previewGridController.UpdateValues();
     }
 }

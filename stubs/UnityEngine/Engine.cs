@@ -194,7 +194,8 @@ namespace UnityEngine
 
         internal static void Destroy(Object o)
         {
-            if (o == null || destroyQueue.Contains(o)) return;
+            if (o == null || o.doomed) return;
+            o.doomed = true;
             destroyQueue.Add(o);
         }
 
@@ -258,8 +259,16 @@ namespace UnityEngine
         static List<Component> Behaviours() =>
             objects.Where(g => !g.destroyed).SelectMany(g => g.components).Where(c => c is Behaviour).ToList();
 
+        /// <summary>Enabled, awake, on an active object that is not about to be destroyed.</summary>
         static bool Runs(Component c) =>
-            !c.destroyed && c.awoken && ((Behaviour)c).enabledField && c.gameObject.activeInHierarchy;
+            !c.destroyed && c.awoken && ((Behaviour)c).enabledField && c.gameObject.activeInHierarchy && !Doomed(c);
+
+        static bool Doomed(Component c)
+        {
+            if (c.doomed) return true;
+            for (var t = c.transform; t != null; t = t.parentField) if (t.gameObject.doomed) return true;
+            return false;
+        }
 
         static void RunStarts()
         {
@@ -297,11 +306,12 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void SendMessage(IEnumerable<GameObject> targets, string name, object arg, SendMessageOptions options)
+        /// <summary>Calls the method on each target that is still active and, for a broadcast, still under its root.</summary>
+        internal static void SendMessage(IEnumerable<GameObject> targets, string name, object arg, SendMessageOptions options, GameObject root = null)
         {
             bool received = false;
             foreach (var g in targets.ToList())
-                if (g.activeInHierarchy)
+                if (g.activeInHierarchy && (root == null || g.transform.root == root.transform.root))
                     foreach (var c in g.components.OfType<MonoBehaviour>().ToList())
                         received |= Call(c, name, arg);
             if (!received && options == SendMessageOptions.RequireReceiver)

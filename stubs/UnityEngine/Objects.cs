@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class Object
     {
-        [NonSerialized] internal bool destroyed;
+        [NonSerialized] internal bool destroyed, doomed;
         string _name = "";
 
         public virtual string name { get => _name; set => _name = value; }
@@ -112,7 +112,7 @@ namespace UnityEngine
             Engine.SendMessage(chain, methodName, value, options);
         }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            Engine.SendMessage(Engine.Subtree(this, false), methodName, parameter, options);
+            Engine.SendMessage(Engine.Subtree(this, false), methodName, parameter, options, this);
     }
 
     public class Component : Object
