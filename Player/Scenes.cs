@@ -23,6 +23,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/ClickedRound", () => UI("ClickedRound", null, 120, 120).With<Image>().gameObject);
             RegisterLevelSelectionPrefabs();
             RegisterGamePrefabs();
+            Engine.RegisterPrefab("Prefabs/HintShop", HintShopPrefab);
         }
 
         static void StartingScene()
@@ -191,6 +192,29 @@ namespace Player
                 Particles("Stars", letter.transform);
                 return letter;
             });
+        }
+
+        static GameObject HintShopPrefab()
+        {
+            var root = Image("HintShop", null, 1080, 1920).gameObject;
+            var shop = root.With<HintShop>();
+            shop.Title = Text("Title", root.transform, "", 800);
+            shop.ErrorMessage = Text("ErrorMessage", root.transform, "", 500);
+            shop.ProductsContainer = UI("ProductsContainer", root.transform, 1000, 600, 0, 300);
+            shop.PurchaseCells = new HintShopCell[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var cell = Button("Bundle", shop.ProductsContainer.transform, null, null, null, 0, 200 - 130 * i);
+                Text("Hint Amount", cell.transform);
+                Text("Price", cell.transform);
+                shop.PurchaseCells[i] = cell.gameObject.With<HintShopCell>();
+            }
+            shop.ShareCell = UI("ShareCell", root.transform, 1000, 300, 0, -400);
+            shop.GetMoreHints = Text("GetMoreHints", shop.ShareCell.transform, "", 100);
+            shop.FacebookButton = Button("FacebookButton", shop.ShareCell.transform, shop, "ShareOnFacebook", null, -200).gameObject;
+            shop.TwitterButton = Button("TwitterButton", shop.ShareCell.transform, shop, "ShareOnTwitter", null, 200).gameObject;
+            shop.CloseButton = Button("Close", root.transform, null, null, null, 440, 860);
+            return root;
         }
 
         static void WorldFinishedScene()

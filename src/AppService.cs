@@ -12,6 +12,7 @@ public class AppService : MonoBehaviour
 			LocalNotificationService.RewardForComingBack ();
 			LocalNotificationService.ScheduleNotifications ();
 			AchievementService.Initialize();
+			PurchaseService.Instance.InitializeIAP();
 			DontDestroyOnLoad (gameObject);
 		}
 	}

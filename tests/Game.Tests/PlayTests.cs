@@ -100,6 +100,7 @@ namespace Game.Tests
             Assert.Contains("scene GameScene", next);
             Assert.Contains("text LevelText: Level 2", next);
             Assert.Contains("grid\n  RERF\n  CONI\n  KTHU", next);
+            Assert.Contains("text HintText: 4 hints left", next);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
