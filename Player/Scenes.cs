@@ -24,6 +24,32 @@ namespace Player
             RegisterLevelSelectionPrefabs();
             RegisterGamePrefabs();
             Engine.RegisterPrefab("Prefabs/HintShop", HintShopPrefab);
+            Engine.RegisterPrefab("Prefabs/ShareDialog", () =>
+            {
+                var root = Image("ShareDialog", null, 1080, 1920).gameObject;
+                root.With<ShareDialog>(d =>
+                {
+                    d.TitleText = Text("TitleText", root.transform, "", 700);
+                    d.DescriptionText = Text("DescriptionText", root.transform, "", 600);
+                    d.shareOptionsTable = UI("OptionsTable", root.transform, 1000, 800);
+                    d.CloseButton = Button("Close", root.transform, null, null, null, 440, 860);
+                });
+                return root;
+            });
+            Engine.RegisterPrefab("Prefabs/ShareOptionCell", () =>
+            {
+                var cell = UI("ShareOptionCell", null, 1000, 150);
+                cell.With<Image>();
+                var button = cell.With<Button>();
+                var option = cell.With<ShareOptionCell>(o =>
+                {
+                    o.topSeparatorImage = Image("TopSeparator", cell.transform, 1000, 2, 0, 75);
+                    o.iconImage = Image("Icon", cell.transform, 100, 100, -400);
+                    o.TitleText = Text("TitleText", cell.transform);
+                });
+                button.onClick.AddPersistentListener(option, "OnClick");
+                return cell;
+            });
         }
 
         static void StartingScene()
@@ -34,7 +60,7 @@ namespace Player
             var canvas = Canvas();
             var commands = Obj("CommandCenter").With<CommandCenter>();
             var showWorlds = Command<ShowWorldSelection>(commands.transform);
-            Text("Title", canvas.transform, "WordWise", 400);
+            Text("Title", canvas.transform, "Words", 400);
             Button("Play", canvas.transform, showWorlds, "Execute", "Play");
         }
 
