@@ -23,6 +23,7 @@ namespace Player
             Engine.RegisterPrefab("Prefabs/ClickedRound", () => UI("ClickedRound", null, 120, 120).With<Image>().gameObject);
             RegisterLevelSelectionPrefabs();
             RegisterGamePrefabs();
+            RegisterTutorial();
             Engine.RegisterPrefab("Prefabs/HintShop", HintShopPrefab);
             Engine.RegisterPrefab("Prefabs/ShareDialog", () =>
             {

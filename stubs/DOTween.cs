@@ -272,7 +272,7 @@ namespace DG.Tweening
             return new TweenerCore<string>(() => start ??= text.text, v => text.text = v, end, d, (a, b, t) =>
             {
                 int shown = (int)Math.Round(b.Length * Math.Min(Math.Max(t, 0), 1));
-                return b.Substring(0, shown) + (a.Length > shown ? a.Substring(shown) : "");
+                return shown == b.Length ? b : b.Substring(0, shown) + (a.Length > shown ? a.Substring(shown) : "");
             }, text);
         }
 
