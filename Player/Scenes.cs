@@ -24,6 +24,18 @@ namespace Player
             RegisterLevelSelectionPrefabs();
             RegisterGamePrefabs();
             RegisterTutorial();
+            Engine.RegisterScene("AchievementScene", AchievementScene);
+            Engine.RegisterPrefab("Prefabs/Achievement", () =>
+            {
+                var cell = UI("Achievement", null, 500, 350);
+                cell.With<AchievementCell>(a =>
+                {
+                    a.Image = Image("Image", cell.transform, 200, 200, 0, 50);
+                    a.Title = Text("Title", cell.transform, "", -100);
+                    a.Description = Text("Description", cell.transform, "", -150);
+                });
+                return cell;
+            });
             Engine.RegisterPrefab("Prefabs/HintShop", HintShopPrefab);
             Engine.RegisterPrefab("Prefabs/ShareDialog", () =>
             {
@@ -261,6 +273,21 @@ namespace Player
             controller.ContinueButtonText = Text("ContinueButtonText", controller.ContinueButton.transform);
             controller.Confetti = Particles("Confetti", canvas);
             Image("Fade", canvas, 1080, 1920).gameObject.With<Fading>().GetComponent<Image>().color = new Color(0, 0, 0, 0);
+        }
+
+        static void AchievementScene()
+        {
+            SceneBasics();
+            var canvas = Canvas().transform;
+            var scene = Obj("AchievementSceneController").With<AchievementSceneController>();
+            Button("Back", canvas, scene, "GoBack", null, -440, 860);
+            var content = (RectTransform)UI("Content", canvas, 1080, 1500).transform;
+            var worlds = UI("UnlockedWorlds", content, 1080, 700, 0, 300);
+            var words = UI("GuessedWords", content, 1080, 700, 0, -400);
+            Obj("AchievementsGridController").With<AchievementsGridController>(g =>
+            {
+                g.UnlockedWorldsContainer = worlds; g.GuessedWordsContainer = words; g.ContentRect = content;
+            });
         }
 
         static void GameFinishedScene()

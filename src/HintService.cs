@@ -74,6 +74,7 @@ public class HintService {
 
 		// No hints, lets schedule local notifications for the user :)
 		if (_hintsAvailable == 0) {
+			if (!PersistenceService.Instance.LoadUserData ().AskedForNotifictions) LocalNotificationService.AskForPermissions ();
 			LocalNotificationService.ScheduleNotifications();
 		}
 	}

@@ -131,6 +131,7 @@ public class LocalNotificationService
 					u.AskedForNotifictions = true;
 					u.AllowedNotifications = yes;		
 				  });
+				TrackEvent.Notification.UserAcceptedNotification(yes);
 
 				HintService.Instance.AwardHints (1);
 

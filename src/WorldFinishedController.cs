@@ -60,6 +60,7 @@ public class WorldFinishedController : MonoBehaviour {
 
 		Populate (finishedWorld, nextWorld);
 		Animate ();
+		FeedbackService.ShowRatingPopup ();
 	}
 
 	void Populate(Models.World finishedWorld, Models.World nextWorld) {

@@ -10,8 +10,7 @@ namespace Game.Tests
         /// <summary>Opens level 2 and plays HUNT, then ROCK through the R that FIRE needs: a dead end.</summary>
         static void ReachDeadEnd(GameHarness h, int deadEndsSaved = 0)
         {
-            h.Run("scene StartingScene");
-            PersistenceService.Instance.UpdateUserData((ref Models.UserData u) => { u.LastUnlockedLevel = 1; u.HasReachedDeadEndCount = deadEndsSaved; });
+            h.StartWith((ref Models.UserData u) => { u.LastUnlockedLevel = 1; u.HasReachedDeadEndCount = deadEndsSaved; });
             h.Run("click Play", "click World Cell(Clone) 1", "click LevelCell(Clone) 2", "drag 2,2 3,2 2,1 1,2", "wait 1", "drag 2,2 1,2 0,1 0,2");
         }
 

@@ -27,12 +27,25 @@ namespace Game.Tests
             while (!Directory.Exists(Path.Combine(root, "Assets"))) root = Path.GetDirectoryName(root);
             Directory.SetCurrentDirectory(root);
             Environment.SetEnvironmentVariable("BACKEND_URL", "http://127.0.0.1:9/words_api/v2");
+            Restart();
+        }
+
+        /// <summary>Ends the game's process and starts a new one on the same install (same persistent folder).</summary>
+        public void Restart()
+        {
             foreach (var field in typeof(GameController).Assembly.GetTypes()
                          .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                          .Where(f => f.FieldType == f.DeclaringType && !f.IsInitOnly && !f.IsLiteral))
                 field.SetValue(null, null);
             Engine.Reset(DataPath);
             Scenes.Register();
+        }
+
+        /// <summary>Starts the game and changes the saved user data before going on.</summary>
+        public void StartWith(UpdateUserDataDelegate change)
+        {
+            Run("scene StartingScene");
+            PersistenceService.Instance.UpdateUserData(change);
         }
 
         /// <summary>Runs Player commands; returns what they printed.</summary>

@@ -10,8 +10,7 @@ namespace Game.Tests
     {
         static string OpenLevelWithHints(GameHarness h, int hints)
         {
-            h.Run("scene StartingScene");
-            PersistenceService.Instance.UpdateUserData((ref Models.UserData u) => u.Hints = hints);
+            h.StartWith((ref Models.UserData u) => u.Hints = hints);
             return h.Run("click Play", "click World Cell(Clone) 1", "click LevelCell(Clone) 1", "screen");
         }
 

@@ -126,8 +126,7 @@ namespace Game.Tests
         public void TheGamesLastLevelLeadsToTheGameFinishedScene()
         {
             using var h = new GameHarness();
-            h.Run("scene StartingScene");
-            PersistenceService.Instance.UpdateUserData((ref Models.UserData u) => u.LastUnlockedLevel = 9);
+            h.StartWith((ref Models.UserData u) => u.LastUnlockedLevel = 9);
             h.Run("click Play", "click World Cell(Clone) 5", "click LevelCell(Clone) 2");
             var end = h.Run(Level10.SelectMany(d => new[] { d, "wait 1" }).Concat(new[] { "wait 4", "screen" }).ToArray());
             Assert.Contains("scene GameFinishedScene", end);
@@ -138,8 +137,7 @@ namespace Game.Tests
         public void TheLevelPreviewOfANonSquareGridIsAsWideAsARow()
         {
             using var h = new GameHarness();
-            h.Run("scene StartingScene");
-            PersistenceService.Instance.UpdateUserData((ref Models.UserData u) => u.LastUnlockedLevel = 1);
+            h.StartWith((ref Models.UserData u) => u.LastUnlockedLevel = 1);
             h.Run("click Play", "click World Cell(Clone) 1");
             var preview = Object.FindObjectsOfType<PreviewGridController>()[1];
             Assert.Equal(4, preview.GridWidth);
