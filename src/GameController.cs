@@ -83,8 +83,8 @@ public class GameController : MonoBehaviour, IGameEventsResponder
     {
         if(_shouldRestart) {
             _shouldRestart = false;
-            // Restarts with CurrentLevel, not the reloaded scene data set above.
-            StartGame(false, CurrentLevel);
+            // Restarts with the reloaded level that ConfigChanged put in the scene data.
+            StartGame(false);
         }
         // Android back closes the topmost overlay first, in this order: hint shop, tutorial,
         // retry, share step; only with none open does it leave for level selection.

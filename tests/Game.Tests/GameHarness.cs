@@ -60,6 +60,19 @@ namespace Game.Tests
         public UserData User => PersistenceService.Instance.LoadUserData();
         public CurrentGameData GameData => PersistenceService.Instance.LoadCurrentGameData();
 
+        /// <summary>Runs frames, in real time, until the condition holds or five seconds have passed.</summary>
+        public bool WaitUntil(Func<bool> condition)
+        {
+            var end = DateTime.Now.AddSeconds(5);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                System.Threading.Thread.Sleep(10);
+                Engine.Frame();
+            }
+            return true;
+        }
+
         public bool Logged(string text) => Engine.Log.ToList().Any(l => l.Contains(text));
 
         public void Dispose()
