@@ -25,6 +25,12 @@ namespace Player
             RegisterGamePrefabs();
             RegisterTutorial();
             Engine.RegisterScene("AchievementScene", AchievementScene);
+            Engine.RegisterPrefab("Prefabs/HintBankCell", () =>
+            {
+                var cell = Button("HintBankCell", null, null, null, "");
+                cell.gameObject.With<ButtonClickDataHandler>();
+                return cell.gameObject;
+            });
             Engine.RegisterPrefab("Prefabs/Achievement", () =>
             {
                 var cell = UI("Achievement", null, 500, 350);

@@ -73,7 +73,7 @@ namespace UnityEngine
             foreach (var co in coroutines.ToList())
                 if (!(co.waiting is WaitForEndOfFrame) && co.Due()) Step(co);
             foreach (var co in coroutines.ToList())
-                if (co.waiting is WaitForEndOfFrame && co.lastStep < FrameCount) Step(co);
+                if (co.waiting is WaitForEndOfFrame && !co.done) Step(co);
             coroutines.RemoveAll(c => c.done);
             EndOfFrame();
         }
