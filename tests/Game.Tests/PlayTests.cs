@@ -116,7 +116,10 @@ namespace Game.Tests
             Assert.Contains("text AwardText: Egypt", finished);
             Assert.Equal(10 + 10 + 50, h.User.Points);
 
-            Assert.Contains("text LevelText: Level 3", h.Run("click Continue", "wait 1", "screen"));
+            GameObject.Find("Continue").GetComponent<Button>().onClick.Invoke();
+            for (int i = 0; i < 9; i++) Engine.Frame();
+            Assert.True(GameObject.Find("Fade").GetComponent<Image>().color.a > 0);
+            Assert.Contains("text LevelText: Level 3", h.Run("wait 1", "screen"));
             var levels = h.Run("click Back", "click World Cell(Clone) 1", "screen");
             Assert.Contains("text Title: Level 2\ntext Status: Solved", levels);
             Assert.Contains("text Title: Level 3\ntext Status: Not solved", h.Run("click Back", "click World Cell(Clone) 2", "screen"));
