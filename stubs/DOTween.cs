@@ -106,10 +106,8 @@ namespace DG.Tweening
             if (complete && !Endless) GotoPosition(FullDuration);
             killed = true;
         }
-        public void Complete() { if (!Endless) GotoPosition(FullDuration); }
         public void Rewind(bool includeDelay = true) { RewindValues(); playing = false; }
         public void Goto(float to, bool andPlay = false) { GotoPosition(to); playing = andPlay; }
-        public bool IsPlaying() => playing && !killed;
     }
 
     public abstract class Tweener : Tween { }
@@ -124,7 +122,8 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) => Insert(duration, t);
         public Sequence Join(Tween t) => Insert(lastStart, t);
-        public Sequence Insert(float atPosition, Tween t)
+
+        Sequence Insert(float atPosition, Tween t)
         {
             t.parent = this;
             children.Add((atPosition, t));

@@ -16,13 +16,10 @@ namespace SmartLocalization
         public static LanguageManager Instance => instance ??= new LanguageManager();
         public static void SetDontDestroyOnLoad() { }
 
-        public string CurrentLanguage { get; private set; }
-
         public void ChangeLanguage(string languageCode)
         {
             var file = Resources.Load<TextAsset>("Localization/" + languageCode);
             if (file == null) { Debug.LogError("LanguageManager: no language file for " + languageCode); return; }
-            CurrentLanguage = languageCode;
             texts.Clear();
             foreach (var line in file.text.Split('\n'))
             {

@@ -415,7 +415,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name, source.transform is RectTransform)
             {
-                activeSelfField = source.activeSelfField, layer = source.layer, tag = source.tag
+                activeSelfField = source.activeSelfField, layer = source.layer
             };
             map[source] = copy;
             if (parent != null) { copy.transform.parentField = parent; parent.children.Add(copy.transform); }

@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime => Engine.FrameTime;
-        public static int frameCount => Engine.FrameCount;
     }
 
     public enum KeyCode { None, Escape, Return, Space }
@@ -22,21 +21,19 @@ namespace UnityEngine
     public static class Input
     {
         static bool mouseWas, mouseNow;
-        static HashSet<KeyCode> keysWere = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
 
-        internal static void Reset() { mouseWas = mouseNow = false; keysWere.Clear(); keysNow.Clear(); }
+        internal static void Reset() { mouseWas = mouseNow = false; keysNow.Clear(); }
         internal static void BeginFrame()
         {
             mouseWas = mouseNow; mouseNow = Engine.MouseButton;
-            keysWere = keysNow; keysNow = new HashSet<KeyCode>(Engine.KeysHeld);
+            keysNow = new HashSet<KeyCode>(Engine.KeysHeld);
         }
 
         public static Vector3 mousePosition => Engine.MousePosition;
         public static bool GetMouseButton(int button) => button == 0 && mouseNow;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseNow && !mouseWas;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !mouseNow && mouseWas;
         public static bool GetKey(KeyCode key) => keysNow.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keysNow.Contains(key) && !keysWere.Contains(key);
     }
 
     public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
@@ -110,10 +107,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
-        public static void SetInt(string key, int value) => Set(key, value.ToString());
-        public static int GetInt(string key, int defaultValue = 0) => int.TryParse(Get(key), out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Get(key) != null;
-        public static void Save() { }
     }
 
     public class TextAsset : Object
@@ -121,10 +114,7 @@ namespace UnityEngine
         public string text { get; internal set; }
     }
     public class Texture2D : Object { }
-    public class Sprite : Object
-    {
-        public Texture2D texture { get; internal set; }
-    }
+    public class Sprite : Object { }
     public class AudioClip : Object { }
 
     /// <summary>Loads from Assets/Resources under the working directory; prefabs come from the host's builders.</summary>
@@ -150,7 +140,7 @@ namespace UnityEngine
             if (asset == null && System.IO.File.Exists(Path.Combine(Root, path + ".png")))
             {
                 if (type.IsAssignableFrom(typeof(Texture2D))) asset = new Texture2D { name = Path.GetFileName(path) };
-                else if (type == typeof(Sprite)) asset = NewSprite(Path.GetFileName(path));
+                else if (type == typeof(Sprite)) asset = new Sprite { name = Path.GetFileName(path) };
             }
             if (asset == null && type.IsAssignableFrom(typeof(AudioClip)) && System.IO.File.Exists(Path.Combine(Root, path + ".wav")))
                 asset = new AudioClip { name = Path.GetFileName(path) };
@@ -167,7 +157,6 @@ namespace UnityEngine
                 .Select(f => Load<T>(path + "/" + Path.GetFileNameWithoutExtension(f))).ToArray();
         }
 
-        static Sprite NewSprite(string name) => new Sprite { name = name, texture = new Texture2D { name = name } };
     }
 
     public class AudioSource : Behaviour
@@ -210,7 +199,7 @@ namespace UnityEngine
                 if (Math.Abs(ray.origin.x - center.x) > halfW || Math.Abs(ray.origin.y - center.y) > halfH) continue;
                 if (distance < 0 || distance > maxDistance || distance >= best) continue;
                 best = distance;
-                hitInfo = new RaycastHit { collider = box, distance = distance, point = new Vector3(ray.origin.x, ray.origin.y, center.z) };
+                hitInfo = new RaycastHit { collider = box };
             }
             return hitInfo.collider != null;
         }
@@ -277,7 +266,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
     public struct Scene { public string name; }
 
     public static class SceneManager

@@ -61,8 +61,6 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha = 1;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 }
 
@@ -76,7 +74,6 @@ namespace UnityEngine.UI
     public class Graphic : EventSystems.UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Image : Graphic
@@ -114,7 +111,6 @@ namespace UnityEngine.UI
     public class LayoutElement : EventSystems.UIBehaviour
     {
         public float preferredWidth = -1;
-        public float preferredHeight = -1;
     }
 
     public class RectOffset
