@@ -152,7 +152,7 @@ namespace DG.Tweening
                 for (int i = children.Count - 1; i >= 0; i--) children[i].tween.RewindValues();
             }
             foreach (var (start, child) in children.ToList())
-                if (local >= start) DOTween.Guard(() => child.GotoPosition(local - start));
+                if (local >= start) Engine.Guard(() => child.GotoPosition(local - start));
             if (finished && !completed) { completed = true; onComplete?.Invoke(); if (parent == null) killed = true; }
         }
 
@@ -187,13 +187,11 @@ namespace DG.Tweening
             active.Add(t);
         }
 
-        internal static void Guard(Action action) => Engine.Guard(action);
-
         internal static void Update(float deltaTime)
         {
             foreach (var t in active.ToList())
             {
-                if (t.parent == null && t.playing && !t.killed) Guard(() => t.GotoPosition(t.position + deltaTime));
+                if (t.parent == null && t.playing && !t.killed) Engine.Guard(() => t.GotoPosition(t.position + deltaTime));
                 if (t.killed || t.parent != null) active.Remove(t);
             }
         }
@@ -211,7 +209,7 @@ namespace DG.Tweening
             int count = 0;
             foreach (var t in active.ToList().Where(t => t.parent == null && !t.killed && !t.Endless))
             {
-                Guard(() => t.GotoPosition(t.FullDuration));
+                Engine.Guard(() => t.GotoPosition(t.FullDuration));
                 count++;
             }
             return count;
