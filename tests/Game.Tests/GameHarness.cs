@@ -53,6 +53,10 @@ namespace Game.Tests
 
         public string Screen() => Player.Run("screen");
 
+        /// <summary>Plays drags one after another, each followed by a second for its tiles to land; then the given commands.</summary>
+        public string Solve(string[] drags, params string[] then) =>
+            Run(drags.SelectMany(d => new[] { d, "wait 1" }).Concat(then).ToArray());
+
         /// <summary>Starts the game and opens the first level of the given world (1-based) and level.</summary>
         public string PlayLevel(int world = 1, int level = 1) =>
             Run("scene StartingScene", "click Play", "click World Cell(Clone) " + world, "click LevelCell(Clone) " + level, "screen");

@@ -109,8 +109,8 @@ namespace Game.Tests
         {
             using var h = new GameHarness();
             h.PlayLevel();
-            h.Run(Level1.SelectMany(d => new[] { d, "wait 1" }).Concat(new[] { "wait 4" }).ToArray());
-            var finished = h.Run(Level2.SelectMany(d => new[] { d, "wait 1" }).Concat(new[] { "wait 4", "screen" }).ToArray());
+            h.Solve(Level1, "wait 4");
+            var finished = h.Solve(Level2, "wait 4", "screen");
             Assert.Contains("scene WorldFinishedScene", finished);
             Assert.Contains("text HintsText: +2 hints", finished);
             Assert.Contains("text AwardText: Egypt", finished);
@@ -131,7 +131,7 @@ namespace Game.Tests
             using var h = new GameHarness();
             h.StartWith((ref Models.UserData u) => u.LastUnlockedLevel = 9);
             h.Run("click Play", "click World Cell(Clone) 5", "click LevelCell(Clone) 2");
-            var end = h.Run(Level10.SelectMany(d => new[] { d, "wait 1" }).Concat(new[] { "wait 4", "screen" }).ToArray());
+            var end = h.Solve(Level10, "wait 4", "screen");
             Assert.Contains("scene GameFinishedScene", end);
             Assert.Contains("text WellDoneText: Well done! You finished every level.", end);
         }

@@ -153,7 +153,7 @@ namespace Game.Tests
         {
             using var h = new GameHarness();
             h.PlayLevel();
-            h.Run(PlayTests.Level1.SelectMany(d => new[] { d, "wait 1" }).ToArray());
+            h.Solve(PlayTests.Level1);
             foreach (var line in new[] { "[Audio] play Tile_3", "[Audio] play WordMatch", "[Audio] play LevelFinished", "[Particles] Stars emits 30" })
                 Assert.True(h.Logged(line), line);
             FinishWorldBefore(h, 2);
