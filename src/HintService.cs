@@ -69,12 +69,17 @@ public class HintService {
 
 	public void UpdateHints() {
 		_hintsAvailable = PersistenceService.Instance.LoadUserData ().Hints;
-		CommandCenter.Find<UsedHint>().Execute(_hintsAvailable);
+		var usedHint = CommandCenter.Find<UsedHint>();
+		if (usedHint != null) {
+			usedHint.Execute(_hintsAvailable);
+		}
 		TrackUserData.UpdateUserData();
 
 		// No hints, lets schedule local notifications for the user :)
 		if (_hintsAvailable == 0) {
-			if (!PersistenceService.Instance.LoadUserData ().AskedForNotifictions) LocalNotificationService.AskForPermissions ();
+			if (!PersistenceService.Instance.LoadUserData ().AskedForNotifictions) {
+				LocalNotificationService.AskForPermissions ();
+			}
 			LocalNotificationService.ScheduleNotifications();
 		}
 	}

@@ -73,17 +73,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AUserWithNoHintsWhoComesBackADayAfterTheRemindersGetsOneHint()
+        public void AUserWithNoHintsWhoComesBackADayAfterTheRemindersGetsOneHintAtLaunchOrOnResume()
         {
             using var h = new GameHarness();
-            h.StartWith((ref UserData u) => { u.AllowedNotifications = true; u.Hints = 0; u.NotificationsScheduledDate = DateTime.Now.AddHours(-23); });
+            h.StartWith((ref UserData u) => { u.AllowedNotifications = true; u.Hints = 0; u.NotificationsScheduledDate = DateTime.Now.AddDays(-7); });
+            h.Restart();
+            h.Run("scene StartingScene");
+            Assert.Equal(1, h.User.Hints);
+            Assert.True(h.Logged("InitializeIAP..."));
+            Assert.Equal(0, Engine.ErrorCount);
+
+            h.Run("click Play");
+            PersistenceService.Instance.UpdateUserData((ref UserData u) => { u.Hints = 0; u.NotificationsScheduledDate = DateTime.Now.AddHours(-23); });
             h.Run("pause", "resume");
             Assert.Equal(0, h.User.Hints);
 
             PersistenceService.Instance.UpdateUserData((ref UserData u) => u.NotificationsScheduledDate = DateTime.Now.AddDays(-2));
+            Engine.Log.Clear();
             h.Run("pause", "resume");
             Assert.Equal(1, h.User.Hints);
             Assert.True(h.Logged("event Notification_awarded_for_coming_back"));
+            Assert.True(h.Logged("AppService: App did wakeup"));
+            Assert.True(h.Logged("Going to call url http://127.0.0.1:9/words_api/v2/config"));
+            Assert.Equal(0, Engine.ErrorCount);
         }
 
         [Fact]
