@@ -446,6 +446,7 @@ public class GameController : MonoBehaviour, IGameEventsResponder
     public void StartNextLevel(Level nextLevel) 
     {
         // Do not restart just go to the next level
+        NavigationService.Instance.SceneData = nextLevel;
         StartGame(false, nextLevel, false);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Backend;
@@ -22,12 +23,12 @@ namespace Game.Tests
             return server;
         }
 
-        static void PutNewerConfig(BackendServer server)
+        static void PutNewerConfig(BackendServer server, int level = 0)
         {
             var config = GameConfigLoader.ReadBundledConfig("en-US");
             config.Version = 2;
-            config.Worlds[0].Levels[0].Words = new[] { "CAT", "DOG", "SUN" };
-            config.Worlds[0].Levels[0].Grid = new[] { new[] { "C", "A", "T" }, new[] { "D", "O", "G" }, new[] { "S", "U", "N" } };
+            config.Worlds[0].Levels[level].Words = new[] { "CAT", "DOG", "SUN" };
+            config.Worlds[0].Levels[level].Grid = new[] { new[] { "C", "A", "T" }, new[] { "D", "O", "G" }, new[] { "S", "U", "N" } };
             Directory.CreateDirectory(server.ConfigsFolder);
             File.WriteAllText(Path.Combine(server.ConfigsFolder, "en-US.json"), LitJson.JsonMapper.ToJson(config));
         }
@@ -59,6 +60,22 @@ namespace Game.Tests
             Assert.True(h.WaitUntil(() => h.Screen().Contains("grid\n  CAT")));
             Assert.Equal(2, GameConfigLoader.Instance.Config.Version);
             Assert.Contains("\"Version\":2", File.ReadAllText(Path.Combine(h.DataPath, "Configs", "en-US", "levels.json")));
+        }
+
+        [Fact]
+        public void TheNextLevelStartedInPlaceKeepsItsOwnHintsAndRestartsOnAConfigChange()
+        {
+            using var h = new GameHarness();
+            using var server = StartServer(h);
+            h.PlayLevel();
+            Assert.True(h.WaitUntil(() => h.Logged("Response from backend had 0 locales")));
+            var level2 = h.Solve(PlayTests.Level1.Prepend("click Hint").ToArray(), "wait 5", "screen");
+            Assert.Contains("text LevelText: Level 2", level2);
+            Assert.EndsWith("words\n  ____\n  ____\n  ____", level2);
+            PutNewerConfig(server, 1);
+            h.Run("pause", "resume");
+            Assert.True(h.WaitUntil(() => h.Screen().Contains("grid\n  CAT")));
+            Assert.Contains("text LevelText: Level 2", h.Screen());
         }
 
         [Fact]
