@@ -22,13 +22,17 @@ public class AndroidShareService : IShareService {
 
 	private void FBShareDialogSucceeded (string obj) {
 		Debug.Log ("AndroidShareService FBShareDialogSucceeded: " + obj);
-		// _level is the level from the most recent ShareLevel call, because the Facebook result
-		// arrives later.
-		TrackEvent.Sharing.SharedLevelOnFacebook (_level);
+		// _level is the level of this service's Facebook share until its result arrives, and null
+		// otherwise, so another Facebook share (e.g. the hint shop's) is not tracked as a level.
+		if (_level != null) {
+			TrackEvent.Sharing.SharedLevelOnFacebook (_level);
+			_level = null;
+		}
 	}
 
 	private void FBShareDialogFailed (P31Error obj) {
 		Debug.Log ("AndroidShareService ShareDialogFailed: " + obj);
+		_level = null;
 	}
 
 	public bool IsAppInstalled(Models.ShareApp app) {
@@ -69,10 +73,9 @@ public class AndroidShareService : IShareService {
 	}
 
 	public void ShareLevel (Models.Level level, string url, Models.ShareApp app) {
-		_level = level;
-
 		switch (app) {
 		case Models.ShareApp.Facebook:
+			_level = level;
 			ShareLevelViaFacebook (url);
 			break;
 		default:

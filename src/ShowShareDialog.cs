@@ -16,8 +16,8 @@ public class ShowShareDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// Link and level are set only on a new dialog; an existing one keeps its earlier values before
-    /// UpdateValues runs.
+    /// Link and level are set on every call, on a new or an existing dialog, before UpdateValues
+    /// runs.
     /// </summary>
     public void Execute(Models.Level level, string link)
     {
@@ -31,9 +31,9 @@ public class ShowShareDialog : MonoBehaviour
 
             shareDialog = shareDialogObject.GetComponent<ShareDialog>();
             shareDialog.UICanvas = this.UICanvas;
-            shareDialog.Link = link;
-            shareDialog.Level = level;
         }
+        shareDialog.Link = link;
+        shareDialog.Level = level;
 
         if (TileGrid != null)
         {

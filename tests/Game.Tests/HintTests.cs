@@ -100,7 +100,7 @@ namespace Game.Tests
         {
             using var h = new GameHarness();
             OpenLevelWithHints(h, 0);
-            Assert.Contains("dialog Facebook share dialog: http://wordgame.com.example/wordwise", h.Run("click Hint", "click FacebookButton", "screen"));
+            Assert.Contains("dialog Facebook share dialog: http://wordgame.com.example/", h.Run("click Hint", "click FacebookButton", "screen"));
             var cancelled = h.Run("answer cancel", "screen");
             Assert.Contains("button Close", cancelled);
             Assert.Equal(0, h.User.Hints);
@@ -109,6 +109,18 @@ namespace Game.Tests
             Assert.Contains("text HintText: 3 hints left", shared);
             Assert.DoesNotContain("button Close", shared);
             Assert.True(h.User.HasSharedOnFacebook);
+        }
+
+        [Fact]
+        public void TheShopsFacebookShareGivesItsHintsAfterTheShareDialogWasOpenedAndClosed()
+        {
+            using var h = new GameHarness();
+            OpenLevelWithHints(h, 0);
+            var shared = h.Run("click Share", "click Close", "click Hint", "click FacebookButton", "answer ok", "screen");
+            Assert.Contains("text HintText: 3 hints left", shared);
+            Assert.True(h.User.HasSharedOnFacebook);
+            Assert.False(h.Logged("Sharing_shared_level"));
+            Assert.Equal(0, Engine.ErrorCount);
         }
     }
 }

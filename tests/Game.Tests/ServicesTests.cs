@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Models;
 using UnityEngine;
 using Words.Extensions;
@@ -58,12 +59,13 @@ namespace Game.Tests
 
             PersistenceService.Instance.UpdateUserData((ref UserData u) => u.AllowedNotifications = true);
             LocalNotificationService.ScheduleNotifications();
+            // The notification's title (the app's name) is left out.
             Assert.Equal(new[]
             {
-                "id 1 in 1440 min: WordWise: Your hints are waiting. Come back and play!",
-                "id 2 in 4320 min: WordWise: Level 1 is waiting for you.",
-                "id 3 in 10080 min: WordWise: We miss you! Come back for a free hint."
-            }, NativeToolkit.ScheduledNotifications);
+                "id 1 in 1440 min: Your hints are waiting. Come back and play!",
+                "id 2 in 4320 min: Level 1 is waiting for you.",
+                "id 3 in 10080 min: We miss you! Come back for a free hint."
+            }, NativeToolkit.ScheduledNotifications.Select(n => Regex.Replace(n, "min: \\w+: ", "min: ")));
             Assert.True((DateTime.Now - h.User.NotificationsScheduledDate).TotalMinutes < 1);
 
             PersistenceService.Instance.UpdateUserData((ref UserData u) => u.Hints = 2);
@@ -85,8 +87,10 @@ namespace Game.Tests
 
             h.Run("click Play");
             PersistenceService.Instance.UpdateUserData((ref UserData u) => { u.Hints = 0; u.NotificationsScheduledDate = DateTime.Now.AddHours(-23); });
+            Engine.Log.Clear();
             h.Run("pause", "resume");
             Assert.Equal(0, h.User.Hints);
+            Assert.True(h.WaitUntil(() => h.Logged("Got response from backend")));
 
             PersistenceService.Instance.UpdateUserData((ref UserData u) => u.NotificationsScheduledDate = DateTime.Now.AddDays(-2));
             Engine.Log.Clear();

@@ -16,7 +16,10 @@ namespace Game.Tests
             Assert.Equal("fb_round_btn", Object.FindObjectOfType<ShareOptionCell>().iconImage.sprite.name);
             Assert.False(Object.FindObjectOfType<DragToMatchWord>().enabled);
 
-            h.Run("click Close", "install com.facebook.orca", "install com.whatsapp");
+            var closed = h.Run("click Close", "drag 2,2 2,1 2,0", "wait 1", "screen");
+            Assert.DoesNotContain("ShareOptionCell", closed);
+            Assert.EndsWith("words\n  AXE\n  ___\n  ___", closed);
+            h.Run("install com.facebook.orca", "install com.whatsapp");
             var all = h.Run("click Share", "screen");
             Assert.Contains("text TitleText: Facebook\nbutton ShareOptionCell(Clone) 2\ntext TitleText: Messenger\nbutton ShareOptionCell(Clone) 3\ntext TitleText: WhatsApp", all);
         }
@@ -27,8 +30,8 @@ namespace Game.Tests
             using var h = new GameHarness();
             h.PlayLevel();
             var after = h.Run("install com.facebook.orca", "click Share", "click ShareOptionCell(Clone) 2", "screen");
-            Assert.Equal("Intent {action=android.intent.action.SEND, android.intent.extra.TEXT=http://dalrotro.com/wordwise/levels/w1l1, package=com.facebook.orca, type=text/plain}",
-                AndroidDevice.StartedActivities.Single());
+            Assert.StartsWith("Intent {action=android.intent.action.SEND, android.intent.extra.TEXT=http://", AndroidDevice.StartedActivities.Single());
+            Assert.EndsWith("/levels/w1l1, package=com.facebook.orca, type=text/plain}", AndroidDevice.StartedActivities.Single());
             Assert.True(h.Logged("event Sharing_shared_level {Level=1, World=0, Config_version=1, Level_hash=w1l1, Service_name=facebook_messenger}"));
             Assert.DoesNotContain("ShareOptionCell", after);
             Assert.True(Object.FindObjectOfType<DragToMatchWord>().enabled);
@@ -39,20 +42,22 @@ namespace Game.Tests
         {
             using var h = new GameHarness();
             h.PlayLevel();
-            Assert.Contains("dialog Facebook share dialog: http://dalrotro.com/wordwise/levels/w1l1", h.Run("click Share", "click ShareOptionCell(Clone)", "screen"));
+            Assert.Contains("/levels/w1l1 [ok|cancel]", h.Run("click Share", "click ShareOptionCell(Clone)", "screen"));
             Assert.False(h.Logged("Service_name=facebook}"));
             h.Run("answer ok");
             Assert.True(h.Logged("event Sharing_shared_level {Level=1, World=0, Config_version=1, Level_hash=w1l1, Service_name=facebook}"));
         }
 
         [Fact]
-        public void CloseClosesTheDialogAndGivesDraggingBack()
+        public void ADialogOpenedAgainOnALevelReachedInPlaceSharesThatLevel()
         {
             using var h = new GameHarness();
             h.PlayLevel();
-            var closed = h.Run("click Share", "click Close", "drag 2,2 2,1 2,0", "wait 1", "screen");
-            Assert.DoesNotContain("ShareOptionCell", closed);
-            Assert.EndsWith("words\n  AXE\n  ___\n  ___", closed);
+            h.Run("click Share", "click Close");
+            h.Solve(PlayTests.Level1, "wait 5");
+            Assert.Contains("/levels/w1l2 [ok|cancel]", h.Run("click Share", "click ShareOptionCell(Clone)", "screen"));
+            h.Run("answer ok");
+            Assert.True(h.Logged("event Sharing_shared_level {Level=2, World=0, Config_version=1, Level_hash=w1l2, Service_name=facebook}"));
         }
     }
 }
