@@ -63,6 +63,9 @@ public class OnboardingStateController : MonoBehaviour
     {
         Sequence seq = DOTween.Sequence();
 
+        // CurrentStep is set before the switch, so code inside the step already sees the new step.
+        this.CurrentStep = step;
+
         switch (step)
         {
             case OnboardingStep.Prepare:
@@ -230,10 +233,6 @@ public class OnboardingStateController : MonoBehaviour
         // later steps have something to work on.
         _ongoingSequence = seq;
         _ongoingSequence.Play();
-
-        // CurrentStep is set only after the switch, so code inside the step still sees the
-        // previous step.
-        this.CurrentStep = step;
     }
 
     private void StartAnimation()

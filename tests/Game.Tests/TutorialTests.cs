@@ -41,9 +41,15 @@ namespace Game.Tests
             var first = h.Run("scene StartingScene", "scene OnboardingScene", "wait 2", "screen");
             Assert.Contains("text TerryText: Swipe across the letters to find the word.", first);
             Assert.Contains("grid\n  CAT", first);
-            Assert.Equal(3, Object.FindObjectOfType<OnboardingSwipeAnimation>().Tiles.Length);
+            var hand = Object.FindObjectOfType<OnboardingSwipeAnimation>();
+            Assert.Equal(3, hand.Tiles.Length);
+            h.Run("tap 1,0");
+            Assert.False(hand.enabled);
+            h.Run("wait 2");
+            Assert.True(hand.enabled);
 
             var second = h.Run("drag 0,0 1,0 2,0", "wait 5", "screen");
+            Assert.False(hand.enabled);
             Assert.Contains("text TerryText: Only one word is correct here. Find it!", second);
             Assert.Contains("grid\n  RA\n  TS\nwords\n  ____", second);
 
