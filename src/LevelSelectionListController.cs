@@ -122,10 +122,10 @@ public class LevelSelectionListController : MonoBehaviour
 
             bool canPlay = IsLevelUnlocked(world.Index, levelIndex);
             // A level counts as solved if it is below the highest played level. The highest played
-            // level itself counts only when it is also unlocked and is not level index 0, so a
-            // fresh save shows no solved levels.
+            // level itself counts only when it is also unlocked; level index 0 only once a later
+            // level is unlocked, so a fresh save shows no solved levels.
             bool solved =  level.Index < userData.HighestPlayedLevel ||
-                           (level.Index == userData.HighestPlayedLevel && level.Index <= userData.LastUnlockedLevel && level.Index != 0);
+                           (level.Index == userData.HighestPlayedLevel && level.Index <= userData.LastUnlockedLevel && (level.Index != 0 || userData.LastUnlockedLevel > 0));
             
             GameObject levelCellObject = Instantiate(LevelCellPrefab) as GameObject;
             LevelCellController cell = levelCellObject.GetComponent<LevelCellController>();

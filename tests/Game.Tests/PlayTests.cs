@@ -102,6 +102,13 @@ namespace Game.Tests
             Assert.Contains("grid\n  RERF\n  CONI\n  KTHU", next);
             Assert.Contains("text HintText: 4 hints left", next);
             Assert.Equal(0, Engine.ErrorCount);
+
+            var levels = h.Run("click Back", "click World Cell(Clone) 1", "screen");
+            Assert.Contains("text Title: Level 1\ntext Status: Solved", levels);
+            h.Run("click LevelCell(Clone) 1");
+            h.Solve(Level1, "wait 4");
+            Assert.Equal(10, h.User.Points);
+            Assert.Equal(4, h.User.Hints);
         }
 
         [Fact]

@@ -14,9 +14,9 @@ namespace Words.Commands
             var currentLevel = level;
             var nextLevel = currentLevel.NextLevel();
 
-            // Rewards are given only the first time a level is beaten, or whenever the highest
-            // played level is still 0.
-            bool unlockNewLevel = currentLevel.Index > userData.HighestPlayedLevel || userData.HighestPlayedLevel == 0;
+            // Rewards are given only the first time a level is beaten. A highest played level of 0
+            // means nothing beaten yet only while no level after the first is unlocked.
+            bool unlockNewLevel = currentLevel.Index > userData.HighestPlayedLevel || (userData.HighestPlayedLevel == 0 && userData.LastUnlockedLevel == 0);
             if(unlockNewLevel)
             {
                 PersistenceService.Instance.UpdateUserData(delegate(ref UserData u) { u.HighestPlayedLevel = currentLevel.Index; });
