@@ -1,8 +1,9 @@
 // Plain stand-ins for the Prime31 plugins (Facebook share dialog, Google IAB, IAP, Play Game
 // Services), written for this project from the game's calls: services that are not rebuilt.
 // The store is not reachable: product requests answer with no products and purchases answer
-// unpaid, unless a test's own call sets TestProducts or TestPurchasesSucceed. The Facebook
-// dialog waits for an answer (ok or cancel); Play Games signs in silently and logs unlocks.
+// unpaid, unless a test's own call sets TestProducts or TestPurchasesSucceed. It answers through
+// Google IAB's events too: billing not supported after init (supported once products are set),
+// purchase failed or succeeded with each purchase answer. The Facebook dialog waits for an answer (ok or cancel); Play Games signs in silently and logs unlocks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -74,6 +75,21 @@ namespace Prime31
                 queryInventoryFailedEvent = consumePurchaseFailedEvent = billingNotSupportedEvent = null; billingSupportedEvent = null;
             };
         }
+
+        internal static void BillingAnswered(bool supported)
+        {
+            if (supported) billingSupportedEvent?.Invoke();
+            else billingNotSupportedEvent?.Invoke("the store is not reachable");
+        }
+
+        internal static void PurchaseAnswered(string productId, bool paid)
+        {
+            if (paid) purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = productId });
+            else purchaseFailedEvent?.Invoke("unpaid: the store is not reachable", ServiceUnavailable);
+        }
+
+        /// <summary>Google Play's billing response code for a store that cannot be reached.</summary>
+        const int ServiceUnavailable = 2;
     }
 
     public static class GoogleIAB
@@ -99,7 +115,12 @@ namespace Prime31
 
         public static List<GooglePurchase> androidPurchasedItems => new List<GooglePurchase>();
 
-        public static void init(string androidPublicKey) => Debug.Log("[Store] init");
+        /// <summary>Billing is supported only when a test's own call has set the store's products.</summary>
+        public static void init(string androidPublicKey)
+        {
+            Debug.Log("[Store] init");
+            GoogleIABManager.BillingAnswered(TestProducts != null);
+        }
 
         public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
         {
@@ -114,6 +135,7 @@ namespace Prime31
             Engine.Schedule(PurchaseAnswerSeconds, () =>
             {
                 Debug.Log("[Store] purchase " + productId + (paid ? " paid" : " failed: unpaid, the store is not reachable"));
+                GoogleIABManager.PurchaseAnswered(productId, paid);
                 completionHandler(paid, paid ? null : "unpaid: the store is not reachable");
             });
         }

@@ -61,7 +61,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BuyingABundleBlocksTheCanvasUntilTheStoreAnswersUnpaid()
+        public void BuyingABundleBlocksTheCanvasUntilTheStoreAnswersAndGivesItsHintsOnlyWhenPaid()
         {
             using var h = new GameHarness();
             IAP.TestProducts = new[] { 10, 30, 75, 200 }.Select(n => new IAPProduct
@@ -77,6 +77,15 @@ namespace Game.Tests
             Assert.Contains("button Close\n", answered);
             Assert.False(Handheld.ActivityIndicatorShown);
             Assert.Equal(0, h.User.Hints);
+            Assert.True(h.Logged("Billing_supported=True"));
+            Assert.True(h.Logged("event Error {Category=purchases, Title=Purchase Failed, Details=2 :: unpaid"));
+
+            IAP.TestPurchasesSucceed = true;
+            var bought = h.Run("click Bundle 2", "wait 1", "screen");
+            Assert.Equal(30, h.User.Hints);
+            Assert.Contains("text HintText: 30 hints left", bought);
+            Assert.DoesNotContain("button Close", bought);
+            Assert.True(h.Logged("30_hints x1 at 3.99"));
         }
 
         [Fact]

@@ -24,6 +24,7 @@ namespace Game.Tests
             Assert.Contains("button Play", screen);
             Assert.Contains("\"Name\":\"Stone Age\"", File.ReadAllText(SavedConfig(h)));
             Assert.Contains("\"Hints\":3", PlayerPrefs.GetString(Constants.KEY_USER_DATA));
+            Assert.True(h.Logged("event Error {Category=purchases, Title=Billing not supported"));
             Assert.Contains("scene LevelSelectionScene", h.Run("click Play", "screen"));
             Assert.Equal(0, Engine.ErrorCount);
         }
