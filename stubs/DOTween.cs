@@ -49,10 +49,10 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce }
+    public enum Ease { Linear, OutCirc, OutElastic, OutBack, OutBounce }
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum RotateMode { Fast }
+    public enum ScrambleMode { None }
 
     public abstract class Tween
     {
@@ -101,11 +101,7 @@ namespace DG.Tweening
         }
 
         public Tween Play() { if (!killed) playing = true; return this; }
-        public void Kill(bool complete = false)
-        {
-            if (complete && !Endless) GotoPosition(FullDuration);
-            killed = true;
-        }
+        public void Kill(bool complete = false) => killed = true;
         public void Rewind(bool includeDelay = true) { RewindValues(); playing = false; }
         public void Goto(float to, bool andPlay = false) { GotoPosition(to); playing = andPlay; }
     }
@@ -204,15 +200,10 @@ namespace DG.Tweening
             new TweenerCore<Color>(getter, setter, endValue, duration, LerpColor, null);
 
         /// <summary>Jumps every finite tween to its end, firing its callbacks; endless loops go on.</summary>
-        public static int CompleteAll()
+        public static void CompleteAll()
         {
-            int count = 0;
             foreach (var t in active.ToList().Where(t => t.parent == null && !t.killed && !t.Endless))
-            {
                 Engine.Guard(() => t.GotoPosition(t.FullDuration));
-                count++;
-            }
-            return count;
         }
 
         internal static Color LerpColor(Color a, Color b, float t) =>

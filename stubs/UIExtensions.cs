@@ -1,6 +1,6 @@
 // Small working replacements, written for this project from the game's calls, for two vendored
 // UI helpers: EasyTween (opens or closes its object, animated with the DOTween stand-in) and the
-// UI Extensions VRInputModule (keeps the VR cursor's position and the object under it).
+// UI Extensions VRInputModule (keeps the VR cursor's position and presses the button it submits).
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,8 +10,6 @@ public class EasyTween : MonoBehaviour
     public RectTransform rectTransform;
     public float Duration = 0.3f;
     bool opened;
-
-    public bool IsObjectOpened() => opened;
 
     /// <summary>Opens the object (scaling in from nothing) if closed, closes it (scaling out, then hiding) if open.</summary>
     public void OpenCloseObjectAnimation()
@@ -36,10 +34,8 @@ namespace UnityEngine.UI.Extensions
     public class VRInputModule
     {
         public static Vector3 cursorPosition;
-        public static GameObject targetObject { get; private set; }
-
-        public static void PointerEnter(GameObject obj) => targetObject = obj;
-        public static void PointerExit(GameObject obj) { if (targetObject == obj) targetObject = null; }
+        public static void PointerEnter(GameObject obj) { }
+        public static void PointerExit(GameObject obj) { }
 
         /// <summary>Presses the object's button, as a click on it would.</summary>
         public static void PointerSubmit(GameObject obj)

@@ -19,7 +19,7 @@ namespace Backend
         readonly string basePath;
 
         /// <summary>The folder of config files (JSON of a game configuration, one a file); none when empty.</summary>
-        public string ConfigsFolder { get; set; }
+        public string ConfigsFolder { get; }
         public string Url { get; }
         public string LastRequestBody { get; private set; }
 

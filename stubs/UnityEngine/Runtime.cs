@@ -16,7 +16,7 @@ namespace UnityEngine
         public static float deltaTime => Engine.FrameTime;
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -36,8 +36,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => keysNow.Contains(key);
     }
 
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
-    public enum SystemLanguage { Danish, English, French, German, Italian, Russian, Swedish, Unknown }
+    public enum RuntimePlatform { Android }
+    public enum SystemLanguage { Danish, English, French, German, Italian, Russian, Swedish }
 
     public static class Application
     {
@@ -134,14 +134,11 @@ namespace UnityEngine
             if (type.IsAssignableFrom(typeof(GameObject))) asset = Engine.Prefab(path);
             if (asset == null && type.IsAssignableFrom(typeof(TextAsset)))
             {
-                var file = new[] { ".txt", ".json", ".xml", ".bytes" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(System.IO.File.Exists);
+                var file = new[] { ".txt", ".json" }.Select(e => Path.Combine(Root, path + e)).FirstOrDefault(System.IO.File.Exists);
                 if (file != null) asset = new TextAsset { name = Path.GetFileNameWithoutExtension(file), text = System.IO.File.ReadAllText(file) };
             }
-            if (asset == null && System.IO.File.Exists(Path.Combine(Root, path + ".png")))
-            {
-                if (type.IsAssignableFrom(typeof(Texture2D))) asset = new Texture2D { name = Path.GetFileName(path) };
-                else if (type == typeof(Sprite)) asset = new Sprite { name = Path.GetFileName(path) };
-            }
+            if (asset == null && type == typeof(Sprite) && System.IO.File.Exists(Path.Combine(Root, path + ".png")))
+                asset = new Sprite { name = Path.GetFileName(path) };
             if (asset == null && type.IsAssignableFrom(typeof(AudioClip)) && System.IO.File.Exists(Path.Combine(Root, path + ".wav")))
                 asset = new AudioClip { name = Path.GetFileName(path) };
             if (asset != null) cache[key] = asset;
@@ -174,12 +171,10 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
@@ -191,9 +186,9 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
                 var scale = box.transform.lossyScale;
-                var center = box.transform.position + Vector3.Scale(scale, box.center);
+                var center = box.transform.position;
                 float halfW = Math.Abs(box.size.x * scale.x) / 2, halfH = Math.Abs(box.size.y * scale.y) / 2;
                 float distance = center.z - ray.origin.z;
                 if (Math.Abs(ray.origin.x - center.x) > halfW || Math.Abs(ray.origin.y - center.y) > halfH) continue;
@@ -226,7 +221,7 @@ namespace UnityEngine
         public void Emit(int count) => Debug.Log("[Particles] " + name + " emits " + count);
     }
 
-    public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
+    public enum AndroidActivityIndicatorStyle { Small }
 
     /// <summary>The Android device's activity indicator: shown and hidden in the log.</summary>
     public static class Handheld

@@ -26,8 +26,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
-
         /// <summary>For the host: wires the event to a public method by name, as a scene file does.</summary>
         public void AddPersistentListener(Object target, string method, params object[] arguments) =>
             persistent.Add(new PersistentCall { target = target, method = method, arguments = arguments });
@@ -90,7 +88,7 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
         public Graphic targetGraphic;
@@ -115,7 +113,7 @@ namespace UnityEngine.UI
 
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, right;
     }
 
     public class HorizontalLayoutGroup : EventSystems.UIBehaviour

@@ -106,13 +106,14 @@ namespace Game.Tests
         {
             using var h = new GameHarness();
             h.PlayLevel();
-            Thread.Sleep(1200);
+            Thread.Sleep(1100);
             h.Run("pause");
-            Thread.Sleep(2200);
+            Thread.Sleep(4000);
             h.Run("resume");
-            Thread.Sleep(1200);
+            Thread.Sleep(1100);
             h.Run("click Back");
-            Assert.Equal(2, h.GameData.SolutionTime);
+            // Two sessions of a second or more each; the four paused seconds would take it past 5.
+            Assert.InRange(h.GameData.SolutionTime, 2, 5);
         }
     }
 }

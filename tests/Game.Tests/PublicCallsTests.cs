@@ -128,16 +128,6 @@ namespace Game.Tests
             Engine.MouseButton = true;
             Engine.Frame();
             Assert.True(pressed);
-
-            var color = Color.white;
-            Assert.False(SetPropertyUtility.SetColor(ref color, Color.white));
-            Assert.True(SetPropertyUtility.SetColor(ref color, Color.black));
-            Assert.Equal(Color.black, color);
-            int number = 1;
-            Assert.False(SetPropertyUtility.SetStruct(ref number, 1));
-            string text = null;
-            Assert.True(SetPropertyUtility.SetClass(ref text, "x"));
-            Assert.False(SetPropertyUtility.SetClass(ref text, "x"));
         }
 
         [Fact]
@@ -148,9 +138,10 @@ namespace Game.Tests
             var page = new GameObject("Page", typeof(RectTransform));
             var tween = page.AddComponent<EasyTween>();
             page.AddComponent<ActivateOnEnable>().EasyTweenStart = tween;
-            Assert.False(tween.IsObjectOpened());
             Engine.Frame();
-            Assert.True(tween.IsObjectOpened());
+            Assert.Equal(Vector3.zero, page.transform.localScale);
+            h.Run("wait 0.5");
+            Assert.Equal(Vector3.one, page.transform.localScale);
 
             var number = new GameObject("Number");
             var label = number.AddComponent<Text>();
