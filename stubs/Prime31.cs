@@ -3,7 +3,8 @@
 // The store is not reachable: product requests answer with no products and purchases answer
 // unpaid, unless a test's own call sets TestProducts or TestPurchasesSucceed. It answers through
 // Google IAB's events too: billing not supported after init (supported once products are set),
-// purchase failed or succeeded with each purchase answer. The Facebook dialog waits for an answer (ok or cancel); Play Games signs in silently and logs unlocks.
+// purchase failed or succeeded with each purchase answer. The Facebook dialog waits for an
+// answer (ok or cancel); Play Games signs in silently and logs unlocks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,10 +83,11 @@ namespace Prime31
             else billingNotSupportedEvent?.Invoke("the store is not reachable");
         }
 
-        internal static void PurchaseAnswered(string productId, bool paid)
+        /// <summary>A purchase answer: paid when there is no error.</summary>
+        internal static void PurchaseAnswered(string productId, string error)
         {
-            if (paid) purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = productId });
-            else purchaseFailedEvent?.Invoke("unpaid: the store is not reachable", ServiceUnavailable);
+            if (error == null) purchaseSucceededEvent?.Invoke(new GooglePurchase { productId = productId });
+            else purchaseFailedEvent?.Invoke(error, ServiceUnavailable);
         }
 
         /// <summary>Google Play's billing response code for a store that cannot be reached.</summary>
@@ -135,8 +137,9 @@ namespace Prime31
             Engine.Schedule(PurchaseAnswerSeconds, () =>
             {
                 Debug.Log("[Store] purchase " + productId + (paid ? " paid" : " failed: unpaid, the store is not reachable"));
-                GoogleIABManager.PurchaseAnswered(productId, paid);
-                completionHandler(paid, paid ? null : "unpaid: the store is not reachable");
+                string error = paid ? null : "unpaid: the store is not reachable";
+                GoogleIABManager.PurchaseAnswered(productId, error);
+                completionHandler(paid, error);
             });
         }
     }

@@ -26,6 +26,7 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
         /// <summary>For the host: wires the event to a public method by name, as a scene file does.</summary>
         public void AddPersistentListener(Object target, string method, params object[] arguments) =>
             persistent.Add(new PersistentCall { target = target, method = method, arguments = arguments });
