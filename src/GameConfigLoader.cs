@@ -178,19 +178,23 @@ public class GameConfigLoader
     }
 
     /// <summary>
-    /// Assumes both copies load and the saved copy has at least one world; a null config or empty
-    /// Worlds throws here.
+    /// A saved copy that does not parse, has no worlds or lacks the first world's TerrySprite is
+    /// replaced by the bundled one; without a bundled copy the saved one is kept.
     /// </summary>
     private static void UpdateDocumentsFromBundleIfNeeded(string locale) {
         Debug.Log("Going to update config from bundle if needed with locale " + locale);
 
         GameConfiguration configFromBundle = ReadBundledConfig(locale);
-        GameConfiguration configFromDocuments = ReadConfigFromDataPath(locale);
-
-        
+        GameConfiguration configFromDocuments = null;
+        try {
+            configFromDocuments = ReadConfigFromDataPath(locale);
+        } catch (JsonException e) {
+            Debug.Log("Saved config " + locale + " is unreadable: " + e.Message);
+        }
 
         // Check if documents data is corrupted
-        if (configFromDocuments.Worlds[0].TerrySprite == null)
+        if (configFromDocuments == null || configFromDocuments.Worlds == null || configFromDocuments.Worlds.Length == 0
+            || configFromDocuments.Worlds[0].TerrySprite == null)
         {
             CopyBundledConfigToDocumentsFolder(locale);
             return;
@@ -198,7 +202,7 @@ public class GameConfigLoader
 
 
         // lets write, if bundle version is greater than documents version
-        if (configFromBundle.Version > configFromDocuments.Version 
+        if (configFromBundle != null && configFromBundle.Version > configFromDocuments.Version 
         	&& configFromBundle.Ab_test_group == configFromDocuments.Ab_test_group) {
             CopyBundledConfigToDocumentsFolder(locale);
             return;

@@ -43,13 +43,17 @@ namespace Game.Tests
             Assert.Contains("\"Version\":1", File.ReadAllText(SavedConfig(older)));
         }
 
-        [Fact]
-        public void ASavedCopyWithoutTheFirstWorldsTerrySpriteIsReplaced()
+        [Theory]
+        [InlineData("\"TerrySprite\": \"terry_stone_age\",", "")]
+        [InlineData("\"Worlds\": [", "\"Worlds\": [], \"Old\": [")]
+        [InlineData("\"Worlds\": [", "\"Worl")]
+        public void ASavedCopyThatIsUnreadableHasNoWorldsOrLacksTheFirstWorldsTerrySpriteIsReplaced(string from, string to)
         {
             using var h = new GameHarness();
-            SaveCopy(h, "\"TerrySprite\": \"terry_stone_age\",", "");
-            h.Run("scene StartingScene");
+            SaveCopy(h, from, to);
+            Assert.Contains("button World Cell(Clone)", h.Run("scene StartingScene", "click Play", "screen"));
             Assert.Contains("terry_stone_age", File.ReadAllText(SavedConfig(h)));
+            Assert.Equal(0, Engine.ErrorCount);
         }
     }
 }
