@@ -88,7 +88,7 @@ public class GameController : MonoBehaviour, IGameEventsResponder
         }
         // Android back closes the topmost overlay first, in this order: hint shop, tutorial,
         // retry, share step; only with none open does it leave for level selection.
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             GameObject hintShop = GameObject.Find("HintShop(Clone)");
             if (hintShop != null) {

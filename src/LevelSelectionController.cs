@@ -37,7 +37,7 @@ public class LevelSelectionController : MonoBehaviour
 
     void Update () 
     {
-            if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+            if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
             {
                 NavigationService.Instance.NavigateTo(GameScene.StartingScene);
                 return;

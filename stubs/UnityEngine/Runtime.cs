@@ -21,19 +21,19 @@ namespace UnityEngine
     public static class Input
     {
         static bool mouseWas, mouseNow;
-        static HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
+        static HashSet<KeyCode> keysWas = new HashSet<KeyCode>(), keysNow = new HashSet<KeyCode>();
 
-        internal static void Reset() { mouseWas = mouseNow = false; keysNow.Clear(); }
+        internal static void Reset() { mouseWas = mouseNow = false; keysWas.Clear(); keysNow.Clear(); }
         internal static void BeginFrame()
         {
             mouseWas = mouseNow; mouseNow = Engine.MouseButton;
-            keysNow = new HashSet<KeyCode>(Engine.KeysHeld);
+            keysWas = keysNow; keysNow = new HashSet<KeyCode>(Engine.KeysHeld);
         }
 
         public static Vector3 mousePosition => Engine.MousePosition;
         public static bool GetMouseButton(int button) => button == 0 && mouseNow;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseNow && !mouseWas;
-        public static bool GetKey(KeyCode key) => keysNow.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keysNow.Contains(key) && !keysWas.Contains(key);
     }
 
     public enum RuntimePlatform { Android }
