@@ -167,6 +167,11 @@ public class LetterGrid : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        LeanTouch.OnFingerTap -= OnFingerTap;
+    }
+
     float spacing(int coord)
     {
         return coord > 0 ? _spacing : 0;

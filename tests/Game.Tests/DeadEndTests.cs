@@ -94,11 +94,18 @@ namespace Game.Tests
             ReachDeadEnd(h);
             h.Run("wait 1");
             Object.FindObjectOfType<GameController>().ShowShareStep();
-            var first = h.Run("back", "screen");
+            Engine.KeysHeld.Add(KeyCode.Escape);
+            h.Run("wait 0.2");
+            Engine.KeysHeld.Remove(KeyCode.Escape);
+            var first = h.Run("wait 0.1", "screen");
             Assert.DoesNotContain("RetryImage", first);
             Assert.Contains("ShareStepClose", first);
             Assert.DoesNotContain("ShareStepClose", h.Run("back", "screen"));
             Assert.Contains("scene LevelSelectionScene", h.Run("back", "screen"));
+
+            // The grey grid left behind no longer counts taps: three in the next level restart nothing.
+            h.Run("click World Cell(Clone) 1", "click LevelCell(Clone) 1", "tap 0,0", "tap 1,0", "tap 2,0");
+            Assert.False(h.Logged("event Game_restarted"));
         }
 
         [Fact]
