@@ -105,10 +105,10 @@ public class HintShop : MonoBehaviour
     /// </summary>
     public void Show(bool openedFromGameScreen)
     {
+        _isFromGameScreen = openedFromGameScreen;
         PopulateProducts();
         transform.DOLocalMoveY(0, 0.5F).SetEase(Ease.OutCirc);
         isOpen = true;
-        _isFromGameScreen = openedFromGameScreen;
      }
     
     #region Social Share

@@ -67,7 +67,8 @@ namespace Game.Tests
             IAP.TestProducts = new[] { 10, 30, 75, 200 }.Select(n => new IAPProduct
                 { productId = "com.dalrotro.words.consumable." + n + "_hints", price = n / 10 + ".99 €", priceFloat = n / 10 + 0.99f, currencyCode = "EUR" }).ToList();
             OpenLevelWithHints(h, 0);
-            var shop = h.Run("click Hint", "screen");
+            Object.FindObjectOfType<ShowHintStore>().Execute(false);
+            var shop = h.Run("click Close", "click Hint", "screen");
             Assert.Contains("button Bundle\ntext Hint Amount: 10 hints\ntext Price: 1.99 €", shop);
 
             var waiting = h.Run("click Bundle 2", "screen");
@@ -86,6 +87,8 @@ namespace Game.Tests
             Assert.Contains("text HintText: 30 hints left", bought);
             Assert.DoesNotContain("button Close", bought);
             Assert.True(h.Logged("30_hints x1 at 3.99"));
+            Assert.True(h.Logged("event Hints_made_purchase {Product_identifier=com.dalrotro.words.consumable.30_hints, Price=3.99"));
+            Assert.True(h.Logged("Currency_code=EUR, From_game_screen=True}"));
         }
 
         [Fact]
