@@ -81,13 +81,13 @@ public class PermuteUtils
 	    GetPermutations(list, 0, maxIndex, permutationAction);
 	}
 	
-	private static void GetPermutations<T>(IList<T> list, int k, int m, Func<IList<T>, bool> permutationAction)
+	private static bool GetPermutations<T>(IList<T> list, int k, int m, Func<IList<T>, bool> permutationAction)
 	{
 	    if (k == m)
 	    {
 	        if (permutationAction(list))
 	        {
-	            return;
+	            return true;
 	        }
 	    }
 	    else
@@ -96,10 +96,14 @@ public class PermuteUtils
 	        {
 	            // Swapping back restores the order before the next i is tried.
 	            Swap(list, k, i);
-	            GetPermutations(list, k + 1, m, permutationAction);
+	            if (GetPermutations(list, k + 1, m, permutationAction))
+	            {
+	                return true;
+	            }
 	            Swap(list, k, i);
 	        }
 	
 	    }
+	    return false;
 	}
 }

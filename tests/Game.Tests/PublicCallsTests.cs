@@ -68,6 +68,11 @@ namespace Game.Tests
             var seen = new List<string>();
             PermuteUtils.GetPermutations(new List<string> { "a", "b", "c" }, p => { seen.Add(string.Concat(p)); return false; });
             Assert.Equal(new[] { "abc", "acb", "bac", "bca", "cba", "cab" }, seen);
+            seen.Clear();
+            var list = new List<string> { "a", "b", "c" };
+            PermuteUtils.GetPermutations(list, p => { seen.Add(string.Concat(p)); return seen.Count == 3; });
+            Assert.Equal(new[] { "abc", "acb", "bac" }, seen);
+            Assert.Equal("bac", string.Concat(list));
 
             var picks = Enumerable.Range(0, 4000).Select(_ => WeightedRandomizer.From(new Dictionary<string, int> { { "a", 1 }, { "b", 3 }, { "never", 0 } }).TakeOne()).ToList();
             Assert.InRange(picks.Count(p => p == "b"), 2800, 3200);
