@@ -230,9 +230,12 @@ public class OnboardingStateController : MonoBehaviour
         }
 
         // Every step ends up with a sequence stored here, even an empty one, so EndAnimation and
-        // later steps have something to work on.
+        // later steps have something to work on. Prepare's stays paused until FirstStep plays it.
         _ongoingSequence = seq;
-        _ongoingSequence.Play();
+        if (step != OnboardingStep.Prepare)
+        {
+            _ongoingSequence.Play();
+        }
     }
 
     private void StartAnimation()

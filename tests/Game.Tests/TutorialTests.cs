@@ -66,6 +66,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PreparingTheOnboardingHoldsItsIntroUntilTheOnboardingStarts()
+        {
+            using var h = new GameHarness();
+            h.Run("scene OnboardingScene", "wait 2");
+            var onboarding = Object.FindObjectOfType<OnboardingStateController>();
+            onboarding.PrepareOnboarding();
+            h.Run("wait 2");
+            Assert.Equal(0, onboarding.Window.transform.localScale.x);
+            onboarding.StartOnboarding();
+            h.Run("wait 2");
+            Assert.Equal(1, onboarding.Window.transform.localScale.x);
+        }
+
+        [Fact]
         public void AWordCannotStartOnAForbiddenLetterUntilTheyAreCleared()
         {
             using var h = new GameHarness();
