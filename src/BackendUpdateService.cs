@@ -62,7 +62,7 @@ public class BackendUpdateService
             }
             catch (Exception e)
             {
-                e.ToString();
+                RaiseError(e.Message);
             }
         }
 
@@ -89,6 +89,7 @@ public class BackendUpdateService
             if (response.StatusCode != HttpStatusCode.Accepted && response.StatusCode != HttpStatusCode.Created)
 			{
                 RaiseError("Response error. Status (" + response.StatusCode + ") " + response.StatusDescription);
+                response.Close();
 				return;
 			}
 
