@@ -53,13 +53,15 @@ public class GameController : MonoBehaviour, IGameEventsResponder
     }
 
     public void Awake() {
-        // Subscribed in Awake but removed in OnDisable, so a re-enabled object stops hearing
-        // config changes.
-        GameConfigLoader.Instance.ConfigChangedEvent += ConfigChanged;
         shareButton.image.sprite = Styles.ShareIcon();
     }
 
-    protected virtual void OnEnable () {}
+    // Subscribed in OnEnable and removed in OnDisable, so a re-enabled object hears config
+    // changes again.
+    protected virtual void OnEnable ()
+    {
+        GameConfigLoader.Instance.ConfigChangedEvent += ConfigChanged;
+    }
 
     protected virtual void OnDisable () 
     {
@@ -69,8 +71,8 @@ public class GameController : MonoBehaviour, IGameEventsResponder
     private void ConfigChanged()
     {
         Debug.Log("****** ConfigChanged ******");
-        // Assumes the scene data is a Level; when it is null, reading its Index throws.
-        Level previousCurrentScene = NavigationService.Instance.SceneData as Level;
+        // Without a Level in the scene data, the level being played stands for it.
+        Level previousCurrentScene = NavigationService.Instance.SceneData as Level ?? CurrentLevel;
         var levels = GameConfigLoader.Instance.Config.AllLevels().ToList();
         // Picks the reloaded level at the same flat index, so the index must still exist in the
         // new config.

@@ -61,7 +61,7 @@ public class LetterGrid : MonoBehaviour
         {
             _spacing = 10f;
         }
-        else if (totalColumns <= 5)
+        else if (totalColumns <= 6)
         {
             _spacing = 5f;
         }

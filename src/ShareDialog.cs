@@ -104,9 +104,8 @@ public class ShareDialog : MonoBehaviour
                     shareOptionObject.Link = this.Link;
                     shareOptionObject.Level = this.Level;
                     shareOptionObject.Option = Options[i];
-                    // Index i counts every option, not only shown ones. If the first app is not
-                    // installed, no cell shows a top separator.
-                    shareOptionObject.TopSeparatorShown = (i == 0);
+                    // Only the first cell shown gets a top separator, whichever option it is.
+                    shareOptionObject.TopSeparatorShown = (ShareOptionCellObjects.Count == 1);
                     shareOptionObject.UpdateValues();
                 }
             }

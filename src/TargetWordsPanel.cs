@@ -70,7 +70,7 @@ public class TargetWordsPanel : MonoBehaviour {
 			wordComponent.LetterCount = word.Length;
 			wordComponent.Populate ();
 			singleWord.transform.SetParent (currentRow.transform, false);
-			charsInCurrentRow += word.Length;
+			charsInCurrentRow += (charsInCurrentRow == 0 ? 0 : 1) + word.Length;
 
 			// Repeated words share one key, so the last preview wins.
 			_targetWords [word.ToUpper()] = wordComponent;
