@@ -72,11 +72,11 @@ public class GameController : MonoBehaviour, IGameEventsResponder
     {
         Debug.Log("****** ConfigChanged ******");
         // Without a Level in the scene data, the level being played stands for it.
-        Level previousCurrentScene = NavigationService.Instance.SceneData as Level ?? CurrentLevel;
+        Level previousLevel = NavigationService.Instance.SceneData as Level ?? CurrentLevel;
         var levels = GameConfigLoader.Instance.Config.AllLevels().ToList();
         // Picks the reloaded level at the same flat index, so the index must still exist in the
         // new config.
-        NavigationService.Instance.SceneData = levels[previousCurrentScene.Index];
+        NavigationService.Instance.SceneData = levels[previousLevel.Index];
         // The restart is deferred to Update so it runs on the main loop and not inside the event.
         _shouldRestart = true;
     }

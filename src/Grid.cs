@@ -491,15 +491,15 @@ public class Grid
 			return false;
 		}
 		var permutator = PermuteUtils.Permute(words, words.Count);
-		foreach (var word in permutator)
+		foreach (var wordOrder in permutator)
 		{
 			var tmpGrid = new Grid(this);
 			int matches = 0;
 			bool foundMatch = false;
-			foreach(var w in word)
+			foreach(var word in wordOrder)
 			{
 				matches++;
-				foundMatch = tmpGrid.RemoveWord(w);
+				foundMatch = tmpGrid.RemoveWord(word);
 				if(!foundMatch)
 				{
 					break;

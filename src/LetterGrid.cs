@@ -80,13 +80,13 @@ public class LetterGrid : MonoBehaviour
     {
         var allTiles = GetAllChildTiles();
 
-        foreach (var transform in allTiles)
+        foreach (var tile in allTiles)
         {
-            var deltaY = updateDeltas[transform.Tile.X, transform.Tile.Y];
+            var deltaY = updateDeltas[tile.Tile.X, tile.Tile.Y];
 
             if (deltaY != 0)
             {
-                transform.Tile.Y += deltaY;
+                tile.Tile.Y += deltaY;
             }
         }
 
@@ -149,9 +149,9 @@ public class LetterGrid : MonoBehaviour
         LeanTouch.OnFingerTap += OnFingerTap;
         var allTiles = GetAllChildTiles();
 
-        foreach (var transform in allTiles)
+        foreach (var tile in allTiles)
         {
-            transform.SetAsDead();
+            tile.SetAsDead();
         }
     }
 

@@ -89,9 +89,9 @@ public class LevelSelectionListController : MonoBehaviour
                 continue;
             }
 
-            GameObject levelCellObject = Instantiate(WorldCellPrefab) as GameObject;
+            GameObject worldCellObject = Instantiate(WorldCellPrefab) as GameObject;
             
-            WorldCell cell = levelCellObject.GetComponent<WorldCell>();
+            WorldCell cell = worldCellObject.GetComponent<WorldCell>();
             cell.World = world;
                         
             bool unlocked = GameConfigLoader.Instance.Config.IsWorldUnlocked(world);
@@ -103,8 +103,8 @@ public class LevelSelectionListController : MonoBehaviour
                 cell.clickHandler.Handler += this.ShowLevels;
             }
 
-            levelCellObject.transform.SetParent(WorldListRoot, false);
-            WorldCells.Add(levelCellObject);
+            worldCellObject.transform.SetParent(WorldListRoot, false);
+            WorldCells.Add(worldCellObject);
         } 
     }
     

@@ -26,8 +26,8 @@ namespace Words.Extensions
 		{
 			var config = GameConfigLoader.Instance.Config;
 			var levels = AllLevels(config);
-			var nextLevel = levels.Where( l => l.Index == level.Index - 1).FirstOrDefault();
-			return nextLevel;
+			var previousLevel = levels.Where( l => l.Index == level.Index - 1).FirstOrDefault();
+			return previousLevel;
 		}
 
 		public static bool IsAfter(this Level thisLevel, Level otherLevel)

@@ -10,16 +10,16 @@ namespace Words.Extensions
 		/// <summary>
 		/// Returns a builder; nothing is scheduled until Then is called.
 		/// </summary>
-		public static WaitContainer WaitSeconds( this MonoBehaviour gameObject, float delay)
+		public static WaitContainer WaitSeconds( this MonoBehaviour behaviour, float delay)
 		{
-			return new WaitContainer() { Delay = delay, GameObject = gameObject};
+			return new WaitContainer() { Delay = delay, Behaviour = behaviour};
 		}
 	}
 
 	public class WaitContainer
 	{
 		public float Delay;
-		public MonoBehaviour GameObject;
+		public MonoBehaviour Behaviour;
 		
 		/// <summary>
 		/// The coroutine runs on the given MonoBehaviour and stops if that object is disabled or
@@ -27,7 +27,7 @@ namespace Words.Extensions
 		/// </summary>
 		public void Then(Action whatToDo)
 		{
-			GameObject.StartCoroutine(WaitThenProceed(Delay, whatToDo));
+			Behaviour.StartCoroutine(WaitThenProceed(Delay, whatToDo));
 		}
 
 		private IEnumerator WaitThenProceed(float Delay, Action whatToDo)
