@@ -26,7 +26,6 @@ public class EmphasisShake : MonoBehaviour
 
     public void StartPulsating()
     {
-        RectTransform rectTransform = transform as RectTransform;
         StopPulsating();
 
         // Loops of -1 repeat forever, scaling toward 1.3 and back every 0.5 s, until

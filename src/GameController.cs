@@ -137,7 +137,7 @@ public class GameController : MonoBehaviour, IGameEventsResponder
             if (sceneData == null)
             {
                 // The current scene has no state and it's userful to run it in Unity Editor only
-                CurrentLevel = GameConfigLoader.Instance.Config.GetLevel(DefaultWorld, DefaultLevel); ;
+                CurrentLevel = GameConfigLoader.Instance.Config.GetLevel(DefaultWorld, DefaultLevel);
             }
             else
             {
@@ -200,9 +200,8 @@ public class GameController : MonoBehaviour, IGameEventsResponder
 
     public void Restart(bool skipedTutorial = false) {
 
-        GameObject ret = GameObject.Find("RetryImage");
-        if(ret != null) {
-            GameObject retry = ret.gameObject;
+        GameObject retry = GameObject.Find("RetryImage");
+        if(retry != null) {
             if(retry.activeSelf) {
                 if(!skipedTutorial) {
                     PersistenceService.Instance.UpdateUserData(delegate(ref UserData u) {

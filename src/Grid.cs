@@ -298,7 +298,6 @@ public class Grid
         var grid = new Grid(rows, columns);
         for (var row = 0; row < rows; row++)
         {
-            var currentRow = strings[row];
             for (var column = 0; column < columns; column++)
             {
                 grid.SetTile(column, row, strings[row][column].ToCharArray()[0]);

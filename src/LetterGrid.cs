@@ -107,10 +107,9 @@ public class LetterGrid : MonoBehaviour
         {
             Transform tileTransform = t.GetComponent<Transform>();
             RectTransform rectTransform = (RectTransform)t.transform;
-            LetterTile tile = t.GetComponent<LetterTile>();
 
-            int x = tile.Tile.X;
-            int y = tile.Tile.Y;
+            int x = t.Tile.X;
+            int y = t.Tile.Y;
 
             float scaleFactor = tileWidth / rectTransform.rect.width;
             tileTransform.localScale = new Vector3(scaleFactor, scaleFactor, 0);

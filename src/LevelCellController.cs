@@ -23,7 +23,7 @@ public class LevelCellController : MonoBehaviour
     void Awake()
     {
         clickHandler = gameObject.GetComponent<ButtonClickDataHandler>();
-        previewGridController = previewGrid.gameObject.GetComponent<PreviewGridController>();
+        previewGridController = previewGrid.GetComponent<PreviewGridController>();
         canvasGroup = gameObject.GetComponent<CanvasGroup>();
     }
     
@@ -41,9 +41,7 @@ public class LevelCellController : MonoBehaviour
         // an unlocked cell overrides them.
         float alpha = 0.4f;
 
-        #pragma warning disable
         var button = GetComponent<Button>();
-        #pragma warning restore
         button.interactable = false;
 
         if (Unlocked)

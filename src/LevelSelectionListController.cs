@@ -89,7 +89,7 @@ public class LevelSelectionListController : MonoBehaviour
                 continue;
             }
 
-            GameObject worldCellObject = Instantiate(WorldCellPrefab) as GameObject;
+            GameObject worldCellObject = Instantiate(WorldCellPrefab);
             
             WorldCell cell = worldCellObject.GetComponent<WorldCell>();
             cell.World = world;
@@ -127,7 +127,7 @@ public class LevelSelectionListController : MonoBehaviour
             bool solved =  level.Index < userData.HighestPlayedLevel ||
                            (level.Index == userData.HighestPlayedLevel && level.Index <= userData.LastUnlockedLevel && (level.Index != 0 || userData.LastUnlockedLevel > 0));
             
-            GameObject levelCellObject = Instantiate(LevelCellPrefab) as GameObject;
+            GameObject levelCellObject = Instantiate(LevelCellPrefab);
             LevelCellController cell = levelCellObject.GetComponent<LevelCellController>();
 
             cell.Level = level;

@@ -15,7 +15,7 @@ public class Pool : MonoBehaviour {
 		this.ObjectToPool = ObjectToPool; //set this gameobect to the specified one
 		
 		for(int x = 0; x< ObjectPool.Length; x++){//instantiate all of objects and set them to inactive.
-			ObjectPool[x] = (GameObject)Instantiate(ObjectToPool);
+			ObjectPool[x] = Instantiate(ObjectToPool);
 			ObjectPool[x].SetActive(false);
 			
 		}
@@ -42,7 +42,7 @@ public class Pool : MonoBehaviour {
 				
 				//if pool object does not exist
 			}else{
-				ObjectPool[i] = (GameObject)Instantiate(ObjectToPool);
+				ObjectPool[i] = Instantiate(ObjectToPool);
 				ObjectPool[i].SetActive(false);
 				
 			}

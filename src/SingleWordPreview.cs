@@ -149,8 +149,7 @@ public class SingleWordPreview : MonoBehaviour {
 	    for (int i = 0; i < _letters.Count; i++)
 	    {
 	        var letter = wordChars[i].ToString();
-            var isPurchased = false;
-		    SetLetterAtPosition(letter, i, purchased: isPurchased);
+		    SetLetterAtPosition(letter, i, purchased: false);
         }
     }
 

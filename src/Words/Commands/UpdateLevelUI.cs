@@ -35,7 +35,6 @@ namespace Words.Commands
                     // Squared distance from that mark, so the count grows as a level sits further
                     // before it; level 0 with mark 100 gives 10000 and 0.02×10000+11 = 211.
                     var distanceFactor = System.Math.Pow(level.Index + 1 - delayedLevelIndexFactor, 2);     // further the number from the delay, the bigger the difference once it goes below activeLevelLimit
-                    var result = growthFactor * distanceFactor;
                     // Adding 11 means the result is at least 11 when SolvedBy is positive.
                     solvedBy = (int)((growthFactor * distanceFactor) + 11);
                 }
