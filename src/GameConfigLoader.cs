@@ -101,7 +101,7 @@ public class GameConfigLoader
     /// </summary>
     public static GameConfiguration ReadBundledConfig(string locale) {
     	// Default case...load from the Resources Folder!
-        string bundlePath = "Config/" + locale + "/" + 0 + "/levels";
+        string bundlePath = "Config/" + locale + "/" + GameConfiguration.DEFAULT_AB_TEST_GROUP + "/levels";
         TextAsset bundleConfig = Resources.Load<TextAsset>(bundlePath);
         if (bundleConfig != null) {
             GameConfiguration config = JsonMapper.ToObject<GameConfiguration>(bundleConfig.text);

@@ -50,7 +50,7 @@ public class WorldFinishedController : MonoBehaviour {
 			// After the last world, nextWorld stays null and Populate leaves the award image and
 			// text as set in the scene.
 			if (nextWorldIndex < GameConfigLoader.Instance.Config.Worlds.Length) {
-				nextWorld = GameConfigLoader.Instance.Config.Worlds [previousLevel.World + 1];
+				nextWorld = GameConfigLoader.Instance.Config.Worlds [nextWorldIndex];
 			}
 			else {
 				nextWorld = null;
