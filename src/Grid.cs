@@ -86,8 +86,8 @@ public class Grid
         }
         else
         {
-            var tileGrids = Neighbours(referenceTile, findEmpty);
-            foreach (var t in tileGrids)
+            var neighbourTiles = Neighbours(referenceTile, findEmpty);
+            foreach (var t in neighbourTiles)
             {
                 if (t.Empty == findEmpty)
                 {

@@ -186,7 +186,7 @@ public class HintShop : MonoBehaviour
 
 
         ErrorMessage.gameObject.SetActive(!showProducts);
-        ProductsContainer.gameObject.SetActive(showProducts);
+        ProductsContainer.SetActive(showProducts);
         if (showProducts) 
         {
             // Share rewards are not shown in purchase cells. Bundles beyond the number of cells

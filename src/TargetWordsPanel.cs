@@ -84,7 +84,7 @@ public class TargetWordsPanel : MonoBehaviour {
 
         foreach(var tile in wordPreview.OrderedTiles())
         {
-            tileList.Add(tile.gameObject);
+            tileList.Add(tile);
         }
 
         return tileList;
